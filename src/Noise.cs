@@ -78,7 +78,7 @@ namespace ProceduralLandGeneration.Util
         /// Blends smoothly between the values of the four lattice points around the point; at a
         /// lattice point it is that point's value.
         /// </summary>
-        public static NoiseSample Value2D(Vector3 point, float frequency)
+        static NoiseSample Value2D(Vector3 point, float frequency)
         {
             float x = point.x * frequency;
             float y = point.y * frequency;
@@ -96,7 +96,7 @@ namespace ProceduralLandGeneration.Util
         /// 2D simplex gradient noise: the three corners of the triangle holding the point each add
         /// their gradient's slope, fading out with distance.
         /// </summary>
-        public static NoiseSample Simplex2D(Vector3 point, float frequency)
+        static NoiseSample Simplex2D(Vector3 point, float frequency)
         {
             float x = point.x * frequency;
             float y = point.y * frequency;
