@@ -217,7 +217,7 @@ namespace ProceduralLandGeneration.Chunks
             float closestBiomeDistance = closestBiomes[0].y;
 
             float totalBlendFactor = closestBiome.blendFactor;
-            float blendedAmp = closestBiome.blendFactor * closestBiome.amplification;
+            float blendedAmp = closestBiome.amplification;
 
             float lerpedAmp = closestBiome.amplification;
 

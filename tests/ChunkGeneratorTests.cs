@@ -84,6 +84,20 @@ namespace ProceduralLandGeneration.Tests
         }
 
         [Fact]
+        public void BiomesAtEqualDistanceBlendToTheirWeightedMean()
+        {
+            // Hills (amplification 0.9, blend factor 0.5) and grassland (0.3, 1) weigh in as 0.5 and 1.
+            Biome hills = Enumerable.Range(0, 100).Select(i => new Biome(i, 0, 0, 0)).First(b => b.block == 3);
+            Biome grassland = Enumerable.Range(0, 100).Select(i => new Biome(i, 0, 0, 0)).First(b => b.block == 1);
+            var closestBiomes = new List<Pair<Biome, float>> { new Pair<Biome, float>(hills, 10f), new Pair<Biome, float>(grassland, 10f) };
+
+            object amplification = typeof(ChunkGenerator).GetMethod("CalculateAmplification", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(new ChunkGenerator(), new object[] { closestBiomes });
+
+            Assert.Equal(0.5f, (float)amplification, 5);
+        }
+
+        [Fact]
         public void NoiseSumStaysWithinRangeAndRepeats()
         {
             foreach (NoiseMethod method in new NoiseMethod[] { Noise.valueMethods[1], Noise.simplexMethods[1] })
