@@ -115,9 +115,9 @@ namespace ProceduralLandGeneration.Chunks
         /// The seed comes only from the coordinates, so the same column always picks the same
         /// prefab and rotation.
         /// </summary>
-        GameObject GetTree(int x, int y, short biomeBlock)
+        GameObject GetTree(int x, int z, short biomeBlock)
         {
-            System.Random rand = new System.Random((int)(Mathf.Sin((float)(x * 31 + y)) * 1372f) * y * 31);
+            System.Random rand = new System.Random((int)(Mathf.Sin((float)(x * 31 + z)) * 1372f) * z * 31);
 
             GameObject treePrefab = null;
 
@@ -178,15 +178,15 @@ namespace ProceduralLandGeneration.Chunks
         /// A column gets a tree only when its noise is strictly higher than all eight neighbours,
         /// so trees never stand side by side. A tie rejects both columns.
         /// </summary>
-        bool IsValidTreePosition(int x, int y, float treeGenerationFrequency)
+        bool IsValidTreePosition(int x, int z, float treeGenerationFrequency)
         {
-            float noise = GetTreePositionNoise(x, y, treeGenerationFrequency);
+            float noise = GetTreePositionNoise(x, z, treeGenerationFrequency);
 
             for(int i = x - 1; i <= x + 1; i++)
             {
-                for(int j = y - 1; j <= y + 1; j++)
+                for(int j = z - 1; j <= z + 1; j++)
                 {
-                    if (i == x && j == y)
+                    if (i == x && j == z)
                         continue;
 
                     if (GetTreePositionNoise(i, j, treeGenerationFrequency) >= noise)
