@@ -117,7 +117,7 @@ namespace ProceduralLandGeneration.Chunks
         /// </summary>
         GameObject GetTree(int x, int z, short biomeBlock)
         {
-            System.Random rand = new System.Random((int)(Mathf.Sin((float)(x * 31 + z)) * 1372f) * z * 31);
+            System.Random rand = new System.Random((int)(Mathf.Sin(x * 31 + z) * 1372f) * z * 31);
 
             GameObject treePrefab = null;
 
@@ -153,7 +153,7 @@ namespace ProceduralLandGeneration.Chunks
                 GameObject tree = GameObject.Instantiate(treePrefab);
                 // The rotation uses integer division, so the angle is a whole number of degrees,
                 // usually far above 360.
-                tree.transform.Rotate(Vector3.up, (float)(rand.Next() / 360));
+                tree.transform.Rotate(Vector3.up, rand.Next() / 360);
 
                 if(treePrefab.name == "Grass_2_pal")
                 {
@@ -199,11 +199,9 @@ namespace ProceduralLandGeneration.Chunks
 
         float GetTreePositionNoise(int globalX, int globalZ, float frequency)
         {
-            float noiseVal = Noise.Sum(
+            return Noise.Sum(
                 Noise.simplexMethods[1],
                 new Vector3(globalX, globalZ), frequency, 1, 2, 0.5f).value * 0.5f + 0.5f;
-
-            return noiseVal;
         }
 
         /// <summary>
@@ -274,12 +272,10 @@ namespace ProceduralLandGeneration.Chunks
         {
             Dictionary<Point2, Biome> result = new Dictionary<Point2, Biome>();
 
-            int offset = ChunkConstants.chunkwidth;
-
             Point3 firstBlock = CoordUtil.LocalBlockToGlobalBlock(chunkPos, new Point3(0, 0, 0));
             Point2 minBiomeBlock = CoordUtil.GlobalBlockToBiomeBlock(firstBlock);
 
-            Point3 lastBlock = CoordUtil.LocalBlockToGlobalBlock(chunkPos, new Point3(offset - 1, 0, offset - 1));
+            Point3 lastBlock = CoordUtil.LocalBlockToGlobalBlock(chunkPos, new Point3(ChunkConstants.chunkwidth - 1, 0, ChunkConstants.chunkwidth - 1));
             Point2 maxBiomeBlock = CoordUtil.GlobalBlockToBiomeBlock(lastBlock);
 
             // biomes with 2 block of boundary
@@ -312,8 +308,7 @@ namespace ProceduralLandGeneration.Chunks
                 new Vector3(biomeBlockX, biomeBlockZ + 1000), 1, 1, 2, 0.5f).value * 0.5f + 0.5f;
             int biomeBlockVarZ = (int)(biomeBlockNoiseZ * ChunkConstants.biomewidth);
 
-            Biome biome = new Biome(biomeBlockX, biomeBlockZ, biomeBlockVarX, biomeBlockVarZ);
-            return biome;
+            return new Biome(biomeBlockX, biomeBlockZ, biomeBlockVarX, biomeBlockVarZ);
         }
     }
 }

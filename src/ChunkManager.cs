@@ -57,10 +57,9 @@ namespace ProceduralLandGeneration.Chunks
             // Without autoGenerate, only a fixed square around chunk 0,0 is loaded, and only once.
             if(!autoGenerate)
             {
-                int radius = generationRadius;
-                for(int x = -radius; x <= radius; x++)
+                for(int x = -generationRadius; x <= generationRadius; x++)
                 {
-                    for(int z = -radius; z <= radius; z++)
+                    for(int z = -generationRadius; z <= generationRadius; z++)
                     {
                         LoadChunk(new Point2(x, z));
                     }

@@ -103,11 +103,9 @@ namespace ProceduralLandGeneration.Chunks
             meshBuilder.AddTexCoords(texCoord);
 
             // Add color
-            Color[] colors = new Color[vertices.Length];
-            for(int i = 0; i < colors.Length; i++)
+            for(int i = 0; i < vertices.Length; i++)
             {
-                colors[i] = new Color(0, 1f, 0);
-                meshBuilder.AddColor(colors[i]);
+                meshBuilder.AddColor(new Color(0, 1f, 0));
             }
         }
 
